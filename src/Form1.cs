@@ -226,8 +226,10 @@ namespace EasyClash
             // starts at once, using the saved settings.
             if (arguments.Length > 1 && arguments[1].Trim() == @"-autostart")
             {
-                this.Hide();
-                ShowInTaskbar = false;
+                // Hide() in Load is undone when Application.Run shows the window, so it runs once
+                // the window is shown; hidden, it has no taskbar entry. Changing ShowInTaskbar here
+                // recreates the window, and Mono then raises Load again, which stopped the core.
+                this.BeginInvoke(new Action(this.Hide));
                 //自动启动Clash
                 button1_Click(null, null);
             }
