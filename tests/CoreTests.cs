@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -46,6 +47,32 @@ namespace EasyClash.Tests
             Assert.True(Core.WaitForExit(5000));
             Assert.False((bool)Static("IsStart"));
             Assert.Equal("启动Clash", Control<Button>("button_start").Text);
+        }
+
+        [Fact]
+        public void AutostartStartsTheCoreAndKeepsItRunning()
+        {
+            Config config = Local(Yaml("a.yaml", FreePort()));
+            ConfigHandler.SaveConfig(ref config);
+            Process program = Process.Start(new ProcessStartInfo(ConfigHandler.GetExePath(), "-autostart") { UseShellExecute = false });
+            try
+            {
+                Pump(() => Listening(mixedPort));
+                Thread.Sleep(1000);
+                Assert.True(Listening(mixedPort));
+            }
+            finally
+            {
+                program.Kill();
+                // the core outlives the killed program: find it by its controller address
+                foreach (string proc in Directory.GetDirectories("/proc"))
+                {
+                    int pid;
+                    if (int.TryParse(Path.GetFileName(proc), out pid) && File.Exists(proc + "/cmdline")
+                        && File.ReadAllText(proc + "/cmdline").Contains("127.0.0.1:" + ctlPort))
+                        Process.GetProcessById(pid).Kill();
+                }
+            }
         }
 
         [Fact]
