@@ -374,6 +374,9 @@ namespace EasyClash
 
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
         {
+            // Under Mono a tray icon still shown at Exit is removed by its finalizer after the X
+            // connection is gone, which crashes or hangs the exit.
+            notifyIcon1.Visible = false;
             this.Dispose();
             // This ends the whole process, including any foreground download thread still running.
             System.Environment.Exit(0);
