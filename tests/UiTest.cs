@@ -136,16 +136,20 @@ namespace EasyClash.Tests
             return path;
         }
 
+        /// <summary>Disposes the window without the exit question, its tray icon hidden first as Form1_FormClosed does.</summary>
+        protected void CloseForm()
+        {
+            Control<NotifyIcon>("notifyIcon1").Visible = false;
+            Form.FormClosing -= (FormClosingEventHandler)Delegate.CreateDelegate(typeof(FormClosingEventHandler), Form, "Form1_FormClosing");
+            Form.Dispose();
+        }
+
         public void Dispose()
         {
             timer.Dispose();
             if (Core != null && !Core.HasExited) Core.Kill();
             Static("P", null);
-            if (Form != null)
-            {
-                Form.FormClosing -= (FormClosingEventHandler)Delegate.CreateDelegate(typeof(FormClosingEventHandler), Form, "Form1_FormClosing");
-                Form.Dispose();
-            }
+            if (Form != null) CloseForm();
             Directory.Delete(Temp, true);
         }
     }

@@ -113,7 +113,7 @@ namespace EasyClash.Tests
             Call("menuAutoRun_CheckedChanged", null, null);
             Assert.Equal(ConfigHandler.GetPath(name) + " -autostart", Registry.GetValue(runKey, name, null));
 
-            Form.Dispose();
+            CloseForm();
             Open(null);
             Assert.True(Control<CheckBox>("menuAutoRun").Checked);
 
