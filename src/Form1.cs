@@ -149,6 +149,7 @@ namespace EasyClash
                 //如果启动了Clash，回车时立即应用新端口
                 if (IsStart && e.KeyChar == '\r')
                 {
+                    string oldPort = config.mixedPort;
                     config.mixedPort = textBox_mixedport.Text;
                     string data = "{\"mixed-port\":" + config.mixedPort + "}";
                     string urlPort = "http://127.0.0.1:" + config.ctlPort + "/configs";
@@ -156,6 +157,12 @@ namespace EasyClash
                     if (returnStr != "204")
                     {
                         MessageBox.Show(@"混合端口设置失败！请确认端口未被占用，或尝试停止后再启动Clash，返回异常内容：" + "\r\n" + returnStr, "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        // As on Leave: the core keeps its port, so the box and config go back to it,
+                        // and the rejected port is neither saved nor given to the system proxy.
+                        config.mixedPort = oldPort;
+                        textBox_mixedport.Text = oldPort;
+                        e.Handled = true;
+                        return;
                     }
                     ConfigHandler.SaveConfig(ref config);
                     if (config.changeProxy)
@@ -524,6 +531,7 @@ namespace EasyClash
             //如果启动了Clash，离开输入框时应用新端口
             if (IsStart && config.mixedPort != textBox_mixedport.Text)
             {
+                string oldPort = config.mixedPort;
                 config.mixedPort = textBox_mixedport.Text;
                 string data = "{\"mixed-port\":" + config.mixedPort + "}";
                 string urlPort = "http://127.0.0.1:" + config.ctlPort + "/configs";
@@ -531,8 +539,10 @@ namespace EasyClash
                 if (returnStr != "204")
                 {
                     MessageBox.Show(@"混合端口设置失败！请确认端口未被占用，或尝试停止后再启动Clash，返回异常内容：" + "\r\n" + returnStr, "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    // When the core rejects the port, the new value stays in memory but is not
-                    // saved, and the system proxy is left as it was.
+                    // When the core rejects the port, it keeps the one it has: the box and config go
+                    // back to it, so the rejected port is neither saved nor given to the system proxy.
+                    config.mixedPort = oldPort;
+                    textBox_mixedport.Text = oldPort;
                     return;
                 }
                 ConfigHandler.SaveConfig(ref config);

@@ -189,14 +189,18 @@ namespace EasyClash.Tests
             Assert.True(Listening(last));
             Assert.Equal(last.ToString(), Saved().mixedPort);
 
-            // a port the core can't bind: its message is shown and nothing is saved
+            // a port the core can't bind, on Leave and on Enter: its message is shown, nothing is saved or kept
             TcpListener taken = new TcpListener(IPAddress.Loopback, FreePort());
             taken.Start();
-            box.Text = ((IPEndPoint)taken.LocalEndpoint).Port.ToString();
+            string rejected = ((IPEndPoint)taken.LocalEndpoint).Port.ToString();
+            box.Text = rejected;
             Call("textBox_mixedport_Leave", null, null);
+            box.Text = rejected;
+            Enter("textBox_mixedport_KeyPress");
             taken.Stop();
-            Assert.Single(Boxes);
+            Assert.Equal(2, Boxes.Count);
             Assert.Equal(last.ToString(), Saved().mixedPort);
+            Assert.Equal(last.ToString(), Form1.config.mixedPort);
         }
 
         [Fact]
