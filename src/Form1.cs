@@ -279,10 +279,11 @@ namespace EasyClash
                 for (int i = 0; i < config.yamlPathList.Count; i++)
                 {
                     // Only the first 20 entries get menu items. An entry at position 20 or later
-                    // is removed from config.yamlPathList instead of being shown.
+                    // is removed from config.yamlPathList instead of being shown; i steps back so
+                    // that the entry moved into its place is removed too.
                     if (20 <= i)
                     {
-                        config.yamlPathList.RemoveAt(i);
+                        config.yamlPathList.RemoveAt(i--);
                         continue;
                     }
                     // The menu text is the 1-based position, a dot, then the file name after the
