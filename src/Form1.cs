@@ -15,9 +15,9 @@ namespace EasyClash
         public Form1()
         {
             InitializeComponent();
-            // Turned off so that downloadYaml, which runs on its own thread, can write
-            // textBox_yaml directly. Without this, Windows Forms raises an exception on those
-            // cross-thread control calls while debugging.
+            // Turned off for downloadYaml, which runs on its own thread. Its changes to textBox_yaml
+            // and the recent-file menu still go through Invoke: a control changed from two threads
+            // at once breaks, under Mono while it is painted.
             CheckForIllegalCrossThreadCalls = false;
         }
         protected static String BRIDENIA = "https://api.subscription.example/easyclash";
@@ -433,8 +433,11 @@ namespace EasyClash
         {
             // Disabling the box and showing the wait text is what button1_Click checks to refuse a
             // second action during the download.
-            textBox_yaml.Enabled = false;
-            textBox_yaml.Text = "正在下载配置文件，请等待...";
+            this.Invoke(new Action(() =>
+            {
+                textBox_yaml.Enabled = false;
+                textBox_yaml.Text = "正在下载配置文件，请等待...";
+            }));
             string yamlPath = config.yamlPath;
             string defPath = ConfigHandler.StartupPath() + @"\yaml\";
             if (!Directory.Exists(defPath))
@@ -482,9 +485,12 @@ namespace EasyClash
             if (res != "")
             {
                 MessageBox.Show(@"下载配置文件失败，返回异常内容：" + "\r\n" + res, "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                textBox_yaml.Enabled = true;
-                //恢复原先的yaml文件显示
-                textBox_yaml.Text = config.yamlPath;
+                this.Invoke(new Action(() =>
+                {
+                    textBox_yaml.Enabled = true;
+                    //恢复原先的yaml文件显示
+                    textBox_yaml.Text = config.yamlPath;
+                }));
                 return;
             }
             // 切换至最新的yaml文件
@@ -497,19 +503,23 @@ namespace EasyClash
             }
             else
             {
-                // The downloaded file joins the recent list only after the core has accepted it.
-                if (config.yamlPathList.Contains(subPath))
+                // The UI thread changes the list, its menu and config.xml too: this is done there.
+                this.Invoke(new Action(() =>
                 {
-                    config.yamlPathList.Remove(subPath);
-                }
-                config.yamlPathList.Insert(0, subPath);
-                loadYamlList();
-                //更改配置文件地址
-                if (yamlPath != BRIDENIA)
-                {
-                    config.yamlPath = subPath;
-                }
-                ConfigHandler.SaveConfig(ref config);
+                    // The downloaded file joins the recent list only after the core has accepted it.
+                    if (config.yamlPathList.Contains(subPath))
+                    {
+                        config.yamlPathList.Remove(subPath);
+                    }
+                    config.yamlPathList.Insert(0, subPath);
+                    loadYamlList();
+                    //更改配置文件地址
+                    if (yamlPath != BRIDENIA)
+                    {
+                        config.yamlPath = subPath;
+                    }
+                    ConfigHandler.SaveConfig(ref config);
+                }));
                 if (config.changeProxy)
                 {
 
@@ -522,9 +532,12 @@ namespace EasyClash
 
                 }
             }
-            textBox_yaml.Enabled = true;
-            //恢复原先的yaml文件显示
-            textBox_yaml.Text = config.yamlPath;
+            this.Invoke(new Action(() =>
+            {
+                textBox_yaml.Enabled = true;
+                //恢复原先的yaml文件显示
+                textBox_yaml.Text = config.yamlPath;
+            }));
         }
 
         private void textBox_mixedport_Leave(object sender, EventArgs e)

@@ -136,10 +136,10 @@ namespace EasyClash.Tests
             Static("BRIDENIA", url + "sub");
             box.Text = "";
             Enter("textBox_yaml_KeyPress");
-            Pump(() => box.Enabled);
+            string defaultPath = ConfigHandler.StartupPath() + @"\yaml\EasyClash.yaml";
+            Pump(() => box.Enabled && Form1.config.yamlPathList[0] == defaultPath);
             Static("BRIDENIA", bridenia);
             Assert.Equal(url + "sub", Form1.config.yamlPath);
-            Assert.Equal(ConfigHandler.StartupPath() + @"\yaml\EasyClash.yaml", Form1.config.yamlPathList[0]);
 
             box.Text = url + "missing";
             Enter("textBox_yaml_KeyPress");
