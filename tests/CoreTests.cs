@@ -68,9 +68,12 @@ namespace EasyClash.Tests
                 foreach (string proc in Directory.GetDirectories("/proc"))
                 {
                     int pid;
-                    if (int.TryParse(Path.GetFileName(proc), out pid) && File.Exists(proc + "/cmdline")
-                        && File.ReadAllText(proc + "/cmdline").Contains("127.0.0.1:" + ctlPort))
-                        Process.GetProcessById(pid).Kill();
+                    try
+                    {
+                        if (int.TryParse(Path.GetFileName(proc), out pid) && File.ReadAllText(proc + "/cmdline").Contains("127.0.0.1:" + ctlPort))
+                            Process.GetProcessById(pid).Kill();
+                    }
+                    catch (IOException) { } // a process that ended meanwhile
                 }
             }
         }

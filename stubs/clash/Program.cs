@@ -83,9 +83,12 @@ static class Program
     {
         listener.BeginAcceptTcpClient(ar =>
         {
-            try { listener.EndAcceptTcpClient(ar).Close(); }
-            catch (Exception) { return; } // the listener was stopped
-            Accept(listener);
+            try
+            {
+                listener.EndAcceptTcpClient(ar).Close();
+                Accept(listener);
+            }
+            catch (Exception) { } // the listener was stopped
         }, null);
     }
 
