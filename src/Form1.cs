@@ -144,7 +144,7 @@ namespace EasyClash
         private void textBox_mixedport_KeyPress(object sender, KeyPressEventArgs e)
         {
             //int 8 键代表回退
-            if ((int)e.KeyChar != 8)
+            if (e.KeyChar != 8)
             {
                 //如果启动了Clash，回车时立即应用新端口
                 if (IsStart && e.KeyChar == '\r')
@@ -187,7 +187,7 @@ namespace EasyClash
         private void textBox_ctl_KeyPress(object sender, KeyPressEventArgs e)
         {
             //int 8 键代表回退
-            if ((int)e.KeyChar != 8)
+            if (e.KeyChar != 8)
             {
                 if ((e.KeyChar < '0') || (e.KeyChar > '9'))
                 {
@@ -635,7 +635,7 @@ namespace EasyClash
         private void textBox_yaml_KeyPress(object sender, KeyPressEventArgs e)
         {
             //如果启动了Clash，回车时切换配置文件
-            if (IsStart && (int)e.KeyChar == 13)
+            if (IsStart && e.KeyChar == '\r')
             {
                 // An empty box falls back to the default subscription URL, the same as on start.
                 if (ConfigHandler.IsNullOrEmpty(textBox_yaml.Text.Trim()))
