@@ -579,8 +579,7 @@ namespace EasyClash
 
         private void localYamlFile_MouseClick(object sender, MouseEventArgs e)
         {
-            ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)sender;
-            string text = toolStripMenuItem.Text;
+            string text = ((ToolStripMenuItem)sender).Text;
             //左键读取yaml配置列表项
             if (e.Button == MouseButtons.Left)
             {
@@ -613,8 +612,7 @@ namespace EasyClash
         }
         private void suburl_MouseClick(object sender, MouseEventArgs e)
         {
-            ToolStripMenuItem toolStripMenuItem = (ToolStripMenuItem)sender;
-            string text = toolStripMenuItem.Text;
+            string text = ((ToolStripMenuItem)sender).Text;
             //左键读取订阅列表项
             if (e.Button == MouseButtons.Left)
             {
