@@ -91,9 +91,7 @@ namespace EasyClash
                         // inside downloadYaml. A local file sets it here straight away.
                         if (config.changeProxy)
                         {
-                            string ip = "127.0.0.1";
-                            string port = config.mixedPort;
-                            if (!ProxySetting.SetProxy(ip + ":" + port))
+                            if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                             {
                                 MessageBox.Show("设置系统代理失败,请检查端口是否被占用");
                             }
@@ -167,9 +165,7 @@ namespace EasyClash
                     ConfigHandler.SaveConfig(ref config);
                     if (config.changeProxy)
                     {
-                        string ip = "127.0.0.1";
-                        string port = config.mixedPort;
-                        if (!ProxySetting.SetProxy(ip + ":" + port))
+                        if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                         {
                             MessageBox.Show("设置代理失败,请检查端口是否被占用");
                         }
@@ -523,9 +519,7 @@ namespace EasyClash
                 if (config.changeProxy)
                 {
 
-                    string ip = "127.0.0.1";
-                    string port = config.mixedPort;
-                    if (!ProxySetting.SetProxy(ip + ":" + port))
+                    if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                     {
                         MessageBox.Show("设置系统代理失败,请检查端口是否被占用");
                     }
@@ -562,9 +556,7 @@ namespace EasyClash
                 ConfigHandler.SaveConfig(ref config);
                 if (config.changeProxy)
                 {
-                    string ip = "127.0.0.1";
-                    string port = config.mixedPort;
-                    if (!ProxySetting.SetProxy(ip + ":" + port))
+                    if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                     {
                         MessageBox.Show("设置代理失败,请检查端口是否被占用");
                     }
@@ -676,9 +668,7 @@ namespace EasyClash
                 }
                 if (config.changeProxy)
                 {
-                    string ip = "127.0.0.1";
-                    string port = config.mixedPort;
-                    if (!ProxySetting.SetProxy(ip + ":" + port))
+                    if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                     {
                         MessageBox.Show("设置代理失败,请检查端口是否被占用");
                     }
@@ -726,9 +716,7 @@ namespace EasyClash
             {
                 if (checkBox1.Checked)
                 {
-                    string ip = "127.0.0.1";
-                    string port = config.mixedPort;
-                    if (!ProxySetting.SetProxy(ip + ":" + port))
+                    if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                     {
                         MessageBox.Show("设置系统代理失败,请检查端口是否被占用");
                         // The box is put back when the proxy change fails, and config.changeProxy
@@ -788,9 +776,7 @@ namespace EasyClash
                 ConfigHandler.SaveConfig(ref config);
                 if (config.changeProxy)
                 {
-                    string ip = "127.0.0.1";
-                    string port = config.mixedPort;
-                    if (!ProxySetting.SetProxy(ip + ":" + port))
+                    if (!ProxySetting.SetProxy("127.0.0.1:" + config.mixedPort))
                     {
                         MessageBox.Show("设置代理失败,请检查端口是否被占用");
                     }
